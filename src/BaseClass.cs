@@ -1,0 +1,9 @@
+namespace drateTra
+{
+    /// <summary>
+    /// 基类
+    /// </summary>
+    internal class BaseClass
+    {
+    }
+}
