@@ -211,7 +211,7 @@ namespace drateTra
             try
             {
                 // Every part of the pattern is optional, so an empty string matches.
-                Regex r = new Regex("^([+-]?)[0-9,]*(.)?[0-9]*$");
+                Regex r = new Regex(@"^([+-]?)[0-9,]*(\.)?[0-9]*$");
                 return r.IsMatch(Convert.ToString(val));
             }
             catch

@@ -563,6 +563,14 @@ namespace drateTra
         /// </summary>
         public void Write()
         {
+            foreach (KeyValuePair<string, string> kv in _tableDict)
+            {
+                if (_sysDataSet.Tables.Contains(kv.Key))
+                {
+                    Common.dbOperator.Write(_sysDataSet.Tables[kv.Key], kv.Key, kv.Value);
+                }
+            }
+            _sysDataSet.AcceptChanges();
         }
 
         public void RemoveDataRows(string tableName, string whereString)

@@ -669,15 +669,15 @@ namespace drateTra
             {
                 case ObjectTypeEnum.Program:
 
-                    // The result is never used; this query only costs a round trip.
                     object objProId = Common.dbOperator.ExecuteScalar("select cxid from COM_XTCDB WHERE ID=" + SqlNumber(_id));
+                    string proId = Convert.ToString(objProId);
 
                     // Dependent definitions are removed before the menu row, which is always
                     // deleted last, including for folders and unknown types.
-                    sqlStrs.Add("delete from COM_ASPSJGL_ZB WHERE ID=" + SqlNumber(_id));
-                    sqlStrs.Add("delete from COM_ASPSJGL_CB WHERE CXID=" + SqlNumber(_id));
-                    sqlStrs.Add("delete from COM_ASPSJGL_GLCX WHERE CXID=" + SqlNumber(_id));
-                    sqlStrs.Add("delete from COM_ASPSJGL_BT WHERE CXID=" + SqlNumber(_id));
+                    sqlStrs.Add("delete from COM_ASPSJGL_ZB WHERE ID=" + SqlNumber(proId));
+                    sqlStrs.Add("delete from COM_ASPSJGL_CB WHERE CXID=" + SqlNumber(proId));
+                    sqlStrs.Add("delete from COM_ASPSJGL_GLCX WHERE CXID=" + SqlNumber(proId));
+                    sqlStrs.Add("delete from COM_ASPSJGL_BT WHERE CXID=" + SqlNumber(proId));
                     break;
                 case ObjectTypeEnum.Flow:
                     sqlStrs.Add("DELETE FROM COM_LCDYB WHERE LCID=" + SqlNumber(_id));

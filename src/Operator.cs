@@ -159,11 +159,9 @@ namespace drateTra
    return _roles.Contains(item);
   }
 
-  /// <summary>
-  /// Copies nothing, so callers relying on ICollection.CopyTo receive an unfilled array.
-  /// </summary>
   public void CopyTo(SysRoles[] array, int arrayIndex)
   {
+   _roles.CopyTo(array, arrayIndex);
   }
 
   public int Count

@@ -222,8 +222,8 @@ namespace drateTra
         // 指定标准值的集合 
         public override System.ComponentModel.TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
-            // The drop-down lists the names in WebControlArray. ConvertFrom maps the chosen name
-            // back to its key through InvertedWebControls.
+            // The drop-down lists the names in WebControlArray. ConvertFrom passes a known name on
+            // to sControlType, which takes names.
             return new System.ComponentModel.TypeConverter.StandardValuesCollection(SystemData.WebControlArray);
         }
 
@@ -243,7 +243,7 @@ namespace drateTra
                 // string itself.
                 if(SystemData.InvertedWebControls.ContainsKey(v))
                 {
-                    return SystemData.InvertedWebControls[v];
+                    return v;
                 }                    
             }
             return base.ConvertFrom(context, culture, value);

@@ -100,7 +100,7 @@ namespace drateTra
             {
                 setting.Append(textBox1.Text);
             }
-            if (_dataFormat.Type != DataFormatEnum.常规)
+            if (_dataFormat.Type != DataFormatTypes.Undefined)
             {
                 // The format part is appended after a separator, for example "Width:120px;" plus a
                 // format gives "Width:120px;format:(...)".

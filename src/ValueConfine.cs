@@ -1,7 +1,7 @@
 using System;
 
 
-using PageControl;
+using static drateTra.PageControl;
 
 using System.ComponentModel;
 using System.Windows.Forms;

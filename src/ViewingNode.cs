@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Data;
 using altaTec.Collections;
-using altaTec.Rule;
 
 namespace drateTra
 {

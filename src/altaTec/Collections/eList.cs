@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 namespace altaTec.Collections
 {
+    public delegate void eListItemChangedHander(object sender, eListItemChangedEventArgs e);
+
     /// <summary>
     /// 扩展List
     /// </summary>
