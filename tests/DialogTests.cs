@@ -266,6 +266,8 @@ namespace drateTra.Tests
                 ListBox models = TestHost.Field<ListBox>(form, "styleModelBox");
                 Assert.Equal("Width:100px;", text.Text);
                 Assert.Equal("format:(number,N2)", TestHost.Field<DataFormatSetting>(form, "_dataFormat").Format);
+                TestHost.SetGridValue(TestHost.Field<PropertyGrid>(form, "propertyGrid1"), "2.高度", "30px");
+                Assert.Equal("Width:100px;Height:30px;ForeColor:#000000;Background-Color:#FFFFFF;", text.Text);
 
                 models.SelectedIndex = models.Items.Cast<ListItem>().ToList().FindIndex(m => m.Value == "Width:100%;");
                 TestHost.Call(form, "styleModelBox_DoubleClick", null, EventArgs.Empty);

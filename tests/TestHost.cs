@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using altaTec.Data;
@@ -127,6 +128,17 @@ insert into com_yhgwdzb (renyuan_id, gangwei_id) values (1, 3), (1, 5);";
         public static void Call(object owner, string name, params object[] args)
         {
             owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
+        }
+
+        /// <summary>
+        /// Enters value in the row of a property grid labelled label, as a user does.
+        /// </summary>
+        public static void SetGridValue(PropertyGrid grid, string label, object value)
+        {
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null) root = root.Parent;
+            GridItem item = root.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).First(g => g.Label == label);
+            item.GetType().GetMethod("SetValue", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(item, new object[] { value, null });
         }
     }
 }
