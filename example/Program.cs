@@ -24,7 +24,7 @@ namespace example
         }
     }
 
-    static class Program
+    public static class Program
     {
         const string Usage = "dialogs: backup OBJECTID | folders [MENUID] | programs [multi] [MENUID] | field [VALUE] | condition [VALUE] | roles [IDS] | style [VALUE] | properties [list]";
 
@@ -36,7 +36,7 @@ namespace example
         /// <summary>
         /// A control of a program on data source "0", with two brother controls that have titles.
         /// </summary>
-        static PageControl NewControl(bool list)
+        public static PageControl NewControl(bool list)
         {
             WebProgram program = new WebProgram();
             program.ID = "1";

@@ -120,7 +120,7 @@ namespace drateTra.Tests
         {
             using (SetQZZDForm form = new SetQZZDForm())
             {
-                form.Control = TestHost.NewControl(false);
+                form.Control = example.Program.NewControl(false);
                 form.SelectedValue = "com_yhb.xingming";
                 TestHost.Show(form);
                 ComboBox tables = TestHost.Field<ComboBox>(form, "cmbTables");
@@ -177,7 +177,7 @@ namespace drateTra.Tests
         {
             using (SetQZZDTJForm form = new SetQZZDTJForm())
             {
-                form.Control = TestHost.NewControl(false);
+                form.Control = example.Program.NewControl(false);
                 form.SelectedValue = "com_yhb.login = <#2#>";
                 TestHost.Show(form);
                 TextBox text = TestHost.Field<TextBox>(form, "textBox1");
@@ -327,7 +327,7 @@ namespace drateTra.Tests
         [Fact]
         public void PageControlEditorsOpenTheirDialogs()
         {
-            EditPageControl control = (EditPageControl)TestHost.NewControl(false);
+            EditPageControl control = (EditPageControl)example.Program.NewControl(false);
             control.Style = "Width:1px;";
             GridContext style = new GridContext(control, "Style");
             style.OnDialog = form =>

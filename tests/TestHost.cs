@@ -53,27 +53,6 @@ insert into com_yhgwdzb (renyuan_id, gangwei_id) values (1, 3), (1, 5);";
         }
 
         /// <summary>
-        /// A program on data source "0" whose first control has two brothers with titles.
-        /// </summary>
-        public static PageControl NewControl(bool list)
-        {
-            WebProgram program = new WebProgram();
-            program.ID = "1";
-            program.ListTableName = "com_yhb";
-            program.EditTableName = "com_yhb";
-            program.DataSourceID = "0";
-            string[,] fields = { { "科室", "suoshukeshi_id" }, { "姓名", "xingming" }, { "登录名", "login" } };
-            for (int i = 0; i < 3; i++)
-            {
-                PageControl c = list ? (PageControl)new ListPageControl(program) : new EditPageControl(program);
-                c.ControlTitle = fields[i, 0];
-                c.DatabaseField = fields[i, 1];
-                (list ? program.ListControls : program.EditControls).Add(c);
-            }
-            return (list ? program.ListControls : program.EditControls)[0];
-        }
-
-        /// <summary>
         /// A private field of a form, such as one of its controls.
         /// </summary>
         public static T Field<T>(object owner, string name)
