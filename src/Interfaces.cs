@@ -10,6 +10,7 @@ namespace drateTra
     {
         string JSON { get; set; }
         string ReadValueCondition { get; set; }
+        string ValueConditionValue { get; }
         string DisplayField { get; set; }
         IList<IPageControl> BrotherControls { get; }
         int ControlID { get; }

@@ -124,6 +124,10 @@ namespace drateTra
 
             // The field label follows the caller's title, so a renamed dialog relabels itself.
             label3.Text = string.Format("{0}：", this.Text);
+            if (this.Control != null)
+            {
+                txtCondition.Text = Control.ValueConditionValue;
+            }
 
             // Init runs after SelectedValue is normalised to non-null, because it splits that
             // string.

@@ -138,7 +138,7 @@ namespace drateTra
         private void button1_Click(object sender, EventArgs e)
         {
             StringBuilder sb = new StringBuilder(textBox1.Text);
-            if (sb.ToString().IndexOf(@"<#") > 0)
+            if (sb.ToString().IndexOf(@"<#") >= 0)
             {
                 foreach (PageControl pc in this.Control.BrotherControls)
                 {
@@ -196,7 +196,7 @@ namespace drateTra
                 LoadColumns();
                 for (int i = 0; i < cmbField1.Items.Count; i++)
                 {
-                    if (cmbField1.Items[i].ToString() == Control.DisplayField)
+                    if ((cmbField1.Items[i] as ListItem).Text == Control.DisplayField)
                     {
                         cmbField1.SelectedIndex = i;
                         break;
@@ -244,7 +244,7 @@ namespace drateTra
             {
                 sb.AppendFormat("{0} {1} '%{2}%'", v1, v3, v2);
             }
-            else if ((cmbField1.SelectedItem as ListItem).Value == "String")
+            else if ((cmbField1.SelectedItem as ListItem)?.Value == "String")
             {
                 sb.AppendFormat("{0} {1} '{2}'", v1, v3, v2);
             }

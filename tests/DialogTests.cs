@@ -121,10 +121,12 @@ namespace drateTra.Tests
             using (SetQZZDForm form = new SetQZZDForm())
             {
                 form.Control = example.Program.NewControl(false);
+                form.Control.ReadValueCondition = "items:a;\n value:com_yhb.id > 1";
                 form.SelectedValue = "com_yhb.xingming";
                 TestHost.Show(form);
                 ComboBox tables = TestHost.Field<ComboBox>(form, "cmbTables");
                 ListBox fields = TestHost.Field<ListBox>(form, "lstField");
+                Assert.Equal("com_yhb.id > 1", TestHost.Field<TextBox>(form, "txtCondition").Text);
                 Assert.Contains("v_business", tables.Items.Cast<string>());
                 Assert.Equal("com_yhb", tables.Text);
                 Assert.Contains("login", fields.Items.Cast<string>());
@@ -133,15 +135,23 @@ namespace drateTra.Tests
                 Assert.Equal("com_yhb.login", TestHost.Field<TextBox>(form, "txtValue1").Text);
                 TestHost.WhenModal(dialog =>
                 {
-                    TestHost.Field<TextBox>(dialog, "textBox1").Text = "com_yhb.id > 1";
+                    TestHost.Field<TextBox>(dialog, "textBox1").Text += " and com_yhb.id < 9";
                     TestHost.Field<Button>(dialog, "button1").PerformClick();
                 }, () => TestHost.Call(form, "lnkQZTJ_LinkClicked", null, null));
-                Assert.Equal("com_yhb.id > 1", TestHost.Field<TextBox>(form, "txtCondition").Text);
+                Assert.Equal("com_yhb.id > 1 and com_yhb.id < 9", TestHost.Field<TextBox>(form, "txtCondition").Text);
 
                 TestHost.Field<Button>(form, "button1").PerformClick();
                 Assert.Equal(DialogResult.OK, form.DialogResult);
                 Assert.Equal("com_yhb.login", form.SelectedValue);
-                Assert.Equal("com_yhb.id > 1", form.Control.ReadValueCondition);
+                Assert.Equal("items:a;\n value:com_yhb.id > 1 and com_yhb.id < 9", form.Control.ReadValueCondition);
+
+                using (SetQZZDForm again = new SetQZZDForm())
+                {
+                    again.Control = form.Control;
+                    TestHost.Show(again);
+                    TestHost.Field<Button>(again, "button1").PerformClick();
+                    Assert.Equal("items:a;\n value:com_yhb.id > 1 and com_yhb.id < 9", again.Control.ReadValueCondition);
+                }
             }
         }
 
@@ -178,13 +188,14 @@ namespace drateTra.Tests
             using (SetQZZDTJForm form = new SetQZZDTJForm())
             {
                 form.Control = example.Program.NewControl(false);
-                form.SelectedValue = "com_yhb.login = <#2#>";
+                form.SelectedValue = "<#2#> = 1";
                 TestHost.Show(form);
                 TextBox text = TestHost.Field<TextBox>(form, "textBox1");
                 ComboBox field1 = TestHost.Field<ComboBox>(form, "cmbField1");
                 ComboBox field2 = TestHost.Field<ComboBox>(form, "cmbField2");
-                Assert.Equal("com_yhb.login = <#姓名#>", text.Text);
+                Assert.Equal("<#姓名#> = 1", text.Text);
                 Assert.Equal("com_yhb", TestHost.Field<ComboBox>(form, "cmbTable1").Text);
+                Assert.Equal("com_yhb.suoshukeshi_id", field1.Text);
                 Assert.Contains("<#session.userid#>", field2.Items.Cast<string>());
                 Assert.Contains("<#登录名#>", field2.Items.Cast<string>());
                 Assert.DoesNotContain("<#科室#>", field2.Items.Cast<string>());
@@ -195,13 +206,14 @@ namespace drateTra.Tests
                 TestHost.Field<Button>(form, "btnAnd").PerformClick();
                 TestHost.Field<ComboBox>(form, "cmbFH").Text = "=";
                 TestHost.Field<Button>(form, "btnOr").PerformClick();
-                field1.SelectedItem = field1.Items.Cast<ListItem>().First(i => i.Text == "com_yhb.id");
+                field1.SelectedIndex = -1;
+                field1.Text = "com_ksb.keshi_id";
                 field2.Text = "<#登录名#>";
                 TestHost.Field<Button>(form, "btnAnd").PerformClick();
-                Assert.Equal("com_yhb.login = <#姓名#> and com_yhb.xingming like '%张%' or com_yhb.xingming = '张' and com_yhb.id = <#登录名#>", text.Text);
+                Assert.Equal("<#姓名#> = 1 and com_yhb.xingming like '%张%' or com_yhb.xingming = '张' and com_ksb.keshi_id = <#登录名#>", text.Text);
 
                 TestHost.Field<Button>(form, "button1").PerformClick();
-                Assert.Equal("com_yhb.login = <#2#> and com_yhb.xingming like '%张%' or com_yhb.xingming = '张' and com_yhb.id = <#3#>", form.SelectedValue);
+                Assert.Equal("<#2#> = 1 and com_yhb.xingming like '%张%' or com_yhb.xingming = '张' and com_ksb.keshi_id = <#3#>", form.SelectedValue);
             }
         }
 
