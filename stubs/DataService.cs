@@ -183,8 +183,8 @@ namespace altaTec.Data
         }
 
         /// <summary>
-        /// Updates each row by its key, inserts it where the key is absent, and deletes rows marked
-        /// deleted.
+        /// Updates each row by its original key, inserts it where the key is absent, and deletes rows
+        /// marked deleted.
         /// </summary>
         public void Write(DataTable table, string tableName, string keyField)
         {
@@ -203,7 +203,7 @@ namespace altaTec.Data
                     sets.AppendFormat("{0}{1}=@p{2}", i > 0 ? "," : "", table.Columns[i].ColumnName, i);
                     args[i] = row[i];
                 }
-                args[table.Columns.Count] = row[keyField];
+                args[table.Columns.Count] = row.HasVersion(DataRowVersion.Original) ? row[keyField, DataRowVersion.Original] : row[keyField];
                 string sql = string.Format("update {0} set {1} where {2}=@p{3}", tableName, sets, keyField, table.Columns.Count);
                 if (Run(sql, args, cmd => cmd.ExecuteNonQuery()) == 0)
                 {

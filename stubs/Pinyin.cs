@@ -22,7 +22,7 @@ namespace NPinyin
             if (bytes.Length == 2)
             {
                 int code = (bytes[0] << 8) | bytes[1];
-                if (code >= RangeStarts[0] && code <= RangeEnd)
+                if (code >= RangeStarts[0] && code <= RangeEnd && bytes[1] >= 0xA1)
                 {
                     for (int i = RangeStarts.Length - 1; i >= 0; i--)
                     {
