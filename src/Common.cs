@@ -102,10 +102,17 @@ namespace drateTra
         public static int GetID()
         {  
             // Seconds since 2000-01-01 local time, rounded by Convert.ToInt32. For example,
-            // 2000-01-02 00:00:00.6 gives 86401. Two calls in the same second return the same
-            // value. Past about 2068 the count exceeds Int32.MaxValue and the conversion throws.
-            return Convert.ToInt32((DateTime.Now - new DateTime(2000, 1, 1, 0, 0, 0)).TotalSeconds);
+            // 2000-01-02 00:00:00.6 gives 86401. A call in the same second as an earlier one gets
+            // the last ID plus one, so every ID is larger than the one before. Past about 2068 the
+            // count exceeds Int32.MaxValue and the conversion throws.
+            lock (_idLock)
+            {
+                _lastID = Math.Max(_lastID + 1, Convert.ToInt32((DateTime.Now - new DateTime(2000, 1, 1, 0, 0, 0)).TotalSeconds));
+                return _lastID;
+            }
         }
+        private static int _lastID = 0;
+        private static readonly object _idLock = new object();
         /// <summary>
         /// 生成ID
         /// </summary>
@@ -210,8 +217,8 @@ namespace drateTra
             }
             try
             {
-                // Every part of the pattern is optional, so an empty string matches.
-                Regex r = new Regex(@"^([+-]?)[0-9,]*(\.)?[0-9]*$");
+                // At least one digit is required, so an empty string or a lone sign does not match.
+                Regex r = new Regex(@"^(?=.*[0-9])([+-]?)[0-9,]*(\.)?[0-9]*$");
                 return r.IsMatch(Convert.ToString(val));
             }
             catch
@@ -228,9 +235,9 @@ namespace drateTra
             }
             try
             {
-                // Digits only, with no sign. An empty string matches, and length is not limited,
-                // so a match may still not fit in an int.
-                Regex r = new Regex("^[0-9]*$");
+                // Digits only, at least one, with no sign. Length is not limited, so a match may
+                // still not fit in an int.
+                Regex r = new Regex("^[0-9]+$");
                 return r.IsMatch(Convert.ToString(val));
             }
             catch 
@@ -514,7 +521,10 @@ namespace drateTra
             FieldInfo fieldVisible = type.GetField("browsable", BindingFlags.NonPublic | BindingFlags.Instance);
             PropertyDescriptorCollection props = TypeDescriptor.GetProperties(obj);
             AttributeCollection attributes = props[propertyName].Attributes;
-            if (attributes != null)
+            // A property without a BrowsableAttribute of its own reports the shared
+            // BrowsableAttribute.Default; changing that would change every such property, so it is
+            // left alone.
+            if (attributes != null && !ReferenceEquals(attributes[type], BrowsableAttribute.Default))
             {
                 fieldVisible.SetValue(attributes[type], visible);
             }

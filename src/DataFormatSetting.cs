@@ -80,7 +80,7 @@ namespace drateTra
                         // DateTimeFormats.
                         return String.IsNullOrEmpty(_formatString) ? DataFormatSetting.DateTimeFormats[0] : _formatString;
                     case DataFormatTypes.Percent:
-                        return String.Format("N2");
+                        return String.Format("P2");
                     case DataFormatTypes.Date:
                         return "yyyy-MM-dd";
                     case DataFormatTypes.Money:
@@ -100,10 +100,10 @@ namespace drateTra
                         // For Number, the prefix decides grouping: "N2" turns the separator on,
                         // "f2" or "F2" turns it off.
                         _thousandSeparator = _formatString.StartsWith("N",StringComparison.CurrentCultureIgnoreCase);
-                        // Only the letters f, F and N are stripped, so "n2" or a non-numeric
-                        // remainder makes Convert.ToInt16 throw. This writes _scale directly,
-                        // skipping the 0 to 9 clamp in Scale.
-                        _scale = Convert.ToInt16(_formatString.TrimStart(new char[] { 'f', 'F', 'N' }));                        
+                        // The letters f, F, n and N are stripped, so a non-numeric remainder
+                        // makes Convert.ToInt16 throw. This writes _scale directly, skipping the
+                        // 0 to 9 clamp in Scale.
+                        _scale = Convert.ToInt16(_formatString.TrimStart(new char[] { 'f', 'F', 'n', 'N' }));                        
                         break;
                 }
             }

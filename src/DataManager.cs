@@ -78,7 +78,9 @@ namespace drateTra
         {
             get
             {
-                if (!_sysDataSet.Tables.Contains(C_DEPARTMENT))
+                // Load caches the schema-only "com_ksb", which a look-up by name also finds, so
+                // only a table named exactly C_DEPARTMENT counts as loaded.
+                if (!_sysDataSet.Tables.Contains(C_DEPARTMENT) || _sysDataSet.Tables[C_DEPARTMENT].TableName != C_DEPARTMENT)
                 {
                     LoadDepartment();
                 }

@@ -60,10 +60,10 @@ namespace drateTra
         {
             if (value is string)
             {
-                if (!string.IsNullOrEmpty(Convert.ToString(value)))
+                // Only an integer id is placed into the filter expression; any other text is
+                // shown as it is.
+                if (Common.IsInt(value))
                 {
-                    // The id is placed into the filter expression as it is, so a non-numeric value
-                    // makes Select throw.
                     DataRow[] rows = Common.dataManager.Business.Select("id=" + Convert.ToString(value), "");
                     if (rows.Length > 0)
                     {

@@ -4,6 +4,7 @@ using System;
 using static drateTra.PageControl;
 
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Drawing.Design;
 
@@ -114,8 +115,8 @@ namespace drateTra
                     }
                     else if (_dataType == DbFieldType.Number)
                     {
-
-                        return string.Format("{0},{1}", _minValue, _maxValue);
+                        // Written in the invariant culture, so a decimal comma never adds a part.
+                        return string.Format(CultureInfo.InvariantCulture, "{0},{1}", _minValue, _maxValue);
                     }
                 }
 
@@ -160,7 +161,7 @@ namespace drateTra
                             }
                             break;
                         case DbFieldType.Number:
-                            if (double.TryParse(strs[0], out valueDouble))
+                            if (double.TryParse(strs[0], NumberStyles.Float, CultureInfo.InvariantCulture, out valueDouble))
                             {
                                 _minValue = valueDouble;
                             }
@@ -168,7 +169,7 @@ namespace drateTra
                             {
                                 _minValue = 0;
                             }
-                            if (double.TryParse(strs[1], out valueDouble))
+                            if (double.TryParse(strs[1], NumberStyles.Float, CultureInfo.InvariantCulture, out valueDouble))
                             {
                                 _maxValue = valueDouble;
                             }

@@ -191,8 +191,7 @@ namespace drateTra
             DataTable dt = new DataTable();
             dt = Common.dataManager.XTCDB_JSTJ.Clone();
             dt.TableName = "COM_XTCDB_JSTJ";
-            // One ID is fetched and then incremented for each row, so a save takes a run of
-            // consecutive IDs that starts at the value Common.GetID returns.
+            // Each row takes its own ID from Common.GetID, so no two saves share an ID.
             int id = Common.GetID();
             int i = 0;
             foreach (DataFilterItem item in _menuRights.Filters)
@@ -218,7 +217,7 @@ namespace drateTra
                 dRow["zjtj"] = item.InsertFilter;
                 dRow["sctj"] = item.DeleteFilter;
                 dt.Rows.Add(dRow);
-                id++;
+                id = Common.GetID();
                 i++;
             }
             return dt;

@@ -88,9 +88,11 @@ namespace drateTra.Tests
             Assert.Empty(menus.Rows);
             Assert.Equal("id", menus.PrimaryKey[0].ColumnName);
             Assert.Equal("keshi_id", Common.dataManager.Data.Tables["com_ksb"].PrimaryKey[0].ColumnName);
+            Assert.Equal(3, Common.dataManager.Department.Rows.Count);
 
             Assert.Equal("用户", Common.dataManager.Business.Select("id=101")[0]["bt"]);
             Assert.Equal("用户管理(用户)", new SubWebProgramConverter().ConvertTo("101", typeof(string)));
+            Assert.Equal("x1", new SubWebProgramConverter().ConvertTo("x1", typeof(string)));
         }
 
         [Fact]

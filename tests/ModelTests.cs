@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -75,6 +76,8 @@ namespace drateTra.Tests
             Assert.Equal("c=1", table.Rows[1]["zjtj"]);
             Assert.Equal(1, Convert.ToInt32(table.Rows[1]["isenabled"]));
             Assert.Equal(Convert.ToInt32(table.Rows[0]["id"]) + 1, Convert.ToInt32(table.Rows[1]["id"]));
+            // a second save in the same second takes IDs of its own
+            Assert.True(Convert.ToInt32(program.MenuFilterToTable().Rows[0]["id"]) > Convert.ToInt32(table.Rows[1]["id"]));
         }
 
         static WebProgram NewProgram()
@@ -202,6 +205,20 @@ namespace drateTra.Tests
             Assert.False(number.Enabled);
             Assert.Equal(string.Empty, number.FormatString);
             Assert.Throws<Exception>(() => number.FormatString = "1");
+
+            // a decimal comma does not reach the stored form
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                number.FormatString = "0.5,9.5";
+                Assert.Equal(0.5, number.MinValue);
+                Assert.Equal("0.5,9.5", number.FormatString);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -222,6 +239,13 @@ namespace drateTra.Tests
             setting.TypeS = "常规";
             Assert.Equal(string.Empty, setting.Format);
             Assert.Throws<Exception>(() => setting.Format = "number,N2");
+
+            setting.Format = "format:(number,n2)";
+            Assert.Equal(2, setting.Scale);
+            Assert.True(setting.ThousandSeparator);
+            setting.Format = "format:(percent,P2)";
+            Assert.Equal("format:(percent,P2)", setting.Format);
+            Assert.EndsWith("%", setting.Demo);
         }
 
         [Fact]
@@ -279,6 +303,8 @@ namespace drateTra.Tests
         {
             Assert.True(Common.IsNumber("-1,000.25"));
             Assert.False(Common.IsNumber("1a5"));
+            Assert.False(Common.IsNumber(""));
+            Assert.False(Common.IsPositiveInt(""));
             Assert.True(Common.IsInt("12"));
             Assert.False(Common.IsInt("12.0"));
             Assert.Equal("ZS", Common.GetInitials("张三"));
