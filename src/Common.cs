@@ -78,14 +78,14 @@ namespace drateTra
             try
             {
                 // Groups load only once per process, so later calls do nothing even if the table
-                // has changed. A zid listed with two ms values makes Add throw. The wrapper keeps
-                // only the message.
+                // has changed. A zid listed with two ms values keeps the last one. The wrapper
+                // keeps only the message.
                 if (buttonGroup.Count == 0)
                 {
                     DataTable dt = dbOperator.ExecuteTable("select distinct zid,ms from com_anzb order by ms");
                     foreach (DataRow row in dt.Rows)
                     {
-                        buttonGroup.Add(Convert.ToString(row[0]), Convert.ToString(row[1]));
+                        buttonGroup[Convert.ToString(row[0])] = Convert.ToString(row[1]);
                     }
                 }
             }
@@ -269,11 +269,11 @@ namespace drateTra
         /// <returns></returns>
         public static string GetIP()
         {
-            // Returns the first address resolved for the host name. The resolver decides the
-            // order, so this can be an IPv6 address.
+            // Returns the first IPv4 address resolved for the host name, or the first address
+            // when there is none.
             string hname = Dns.GetHostName();
             IPAddress[] hredd = Dns.GetHostAddresses(hname);
-            return hredd[0].ToString();
+            return (Array.Find(hredd, a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) ?? hredd[0]).ToString();
         }
         /// <summary>
         /// 转换为整型，如果转换不成功，返回DBNull
@@ -350,14 +350,14 @@ namespace drateTra
         {
             try
             {
-                // A missing row, null content and any error all give an empty string, so callers
-                // cannot tell them apart.
+                // A missing row and null content give an empty string; a database error is
+                // raised, so a caller never restores empty content in its place.
                 object obj = Common.dbOperator.ExecuteScalar("select c09 from com_c01 where c00='" + (id ?? string.Empty).Replace("'", "''") + "'");
                 return Convert.ToString(obj);
             }
-            catch
+            catch (Exception ex)
             {
-                return string.Empty;
+                throw new Exception("恢复备份错误：" + ex.Message, ex);
             }
         }
 

@@ -159,7 +159,9 @@ namespace drateTra
                         this.BorderType = BorderStyle.Fixed3D;//先设为立体
                         foreach (string item in all)
                         {
-                            string[] keyValue = item.Split(':');
+                            // Split at the first colon only, so a value holding colons, such as a
+                            // url, stays whole.
+                            string[] keyValue = item.Split(new char[] { ':' }, 2);
                             if (keyValue.Length != 2) { continue; }
                             // Keys are compared case-insensitively without trimming, so " width"
                             // goes to the extra list.

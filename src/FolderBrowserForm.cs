@@ -61,7 +61,7 @@ namespace drateTra
                 switch (type)
                 {
                     case ObjectTypeEnum.Table:
-                        tvLoader.Filters.Add(new MenuTreeViewLoader.NodeType(ObjectTypeEnum.Table, "table"));
+                        tvLoader.Filters.Add(new MenuTreeViewLoader.NodeType(ObjectTypeEnum.Table, "TableHS"));
                         break;
                     case ObjectTypeEnum.Program:
                         tvLoader.Filters.Add(new MenuTreeViewLoader.NodeType(ObjectTypeEnum.Program, "page"));

@@ -305,6 +305,14 @@ namespace drateTra
     case DbType.Int16:
     case DbType.Int32:
     case DbType.Int64:
+    case DbType.Single:
+    case DbType.Currency:
+    case DbType.VarNumeric:
+    case DbType.Byte:
+    case DbType.SByte:
+    case DbType.UInt16:
+    case DbType.UInt32:
+    case DbType.UInt64:
      FieldType = DbFieldType.Number;
      break;
     default:

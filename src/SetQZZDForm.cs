@@ -193,8 +193,9 @@ namespace drateTra
                     lstField.Items.Add(c.ColumnName);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Common.ShowErrorDialog(ex.Message);
             }
         }
 

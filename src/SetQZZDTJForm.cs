@@ -91,7 +91,10 @@ namespace drateTra
                     cmb.SelectedIndex = 0;
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Common.ShowErrorDialog(ex.Message);
+            }
         }
 
         void cmbTable1_SelectedIndexChanged(object sender, EventArgs e)
