@@ -271,9 +271,9 @@ namespace drateTra
         {
             // Returns the first IPv4 address resolved for the host name, or the first address
             // when there is none.
-            string hname = Dns.GetHostName();
-            IPAddress[] hredd = Dns.GetHostAddresses(hname);
-            return (Array.Find(hredd, a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) ?? hredd[0]).ToString();
+            string hostName = Dns.GetHostName();
+            IPAddress[] addresses = Dns.GetHostAddresses(hostName);
+            return (Array.Find(addresses, a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) ?? addresses[0]).ToString();
         }
         /// <summary>
         /// 转换为整型，如果转换不成功，返回DBNull

@@ -62,7 +62,7 @@ namespace drateTra
         /// <summary>
         /// 格式化公式
         /// </summary>
-        [DisplayName("2.格式化公式"),TypeConverter(typeof(DataFormatTypeDataTimeConverter))]
+        [DisplayName("2.格式化公式"),TypeConverter(typeof(DataFormatTypeDateTimeConverter))]
         public string FormatString
         {
             get
@@ -420,7 +420,7 @@ namespace drateTra
         }
     }
 
-    class DataFormatTypeDataTimeConverter : System.ComponentModel.StringConverter
+    class DataFormatTypeDateTimeConverter : System.ComponentModel.StringConverter
     {
         public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {

@@ -130,20 +130,20 @@ namespace drateTra
                 try
                 {
                     string sql = "select * from COM_xtcdb where fucaidanid={0} {1} order by caidancixu";
-                    string t1 = string.Empty;
+                    string typeFilter = string.Empty;
                     // With no filters, every child type is loaded. Filters with ObjectType values
                     // 1 and 3 add " and nodeType in(1,3)".
                     if (_filter.Count > 0)
                     {
-                        t1 = " and nodeType in(";
+                        typeFilter = " and nodeType in(";
                         foreach (NodeType item in _filter)
                         {
-                            t1 += string.Format("{0},", (int)item.ObjectType);
+                            typeFilter += string.Format("{0},", (int)item.ObjectType);
                         }
-                        t1 = t1.TrimEnd(',');
-                        t1 += ")";
+                        typeFilter = typeFilter.TrimEnd(',');
+                        typeFilter += ")";
                     }
-                    DataTable table = DbOperator.ExecuteTable(string.Format(sql, menu.ID, t1));
+                    DataTable table = DbOperator.ExecuteTable(string.Format(sql, menu.ID, typeFilter));
                     foreach (DataRow row in table.Rows)
                     {
                         MenuNode tmpMenu = MenuFactory.Create(row);
@@ -262,8 +262,8 @@ namespace drateTra
         {
             // Nodes already loaded are searched first, so the database is hit only when the node
             // is not yet in the tree.
-            TreeNode t1 = FindExistingNode(rootNode, menuId);
-            if (t1 == null)
+            TreeNode found = FindExistingNode(rootNode, menuId);
+            if (found == null)
             {
                 DataTable table = new DataTable();
                 table = DbOperator.ExecuteProcedureTable("p_getParentMenu", new object[] { menuId });
@@ -280,10 +280,10 @@ namespace drateTra
                 }
                 if (tree.Nodes.ContainsKey(menuId))
                 {
-                    t1 = tree.Nodes[menuId];
+                    found = tree.Nodes[menuId];
                 }
             }
-            return t1;
+            return found;
         }
 
         /// <summary>

@@ -33,15 +33,15 @@ namespace drateTra
             get
             {
                 // Falls back to the edited control's DisplayField when no value member was set.
-                return string.IsNullOrEmpty(_valueMemberFile) ? Control.DisplayField : _valueMemberFile;
+                return string.IsNullOrEmpty(_valueMemberField) ? Control.DisplayField : _valueMemberField;
             }
             set
             {
-                _valueMemberFile = value;
+                _valueMemberField = value;
             }
         }
         public String connectionId = "0";
-        private String _valueMemberFile = string.Empty;
+        private String _valueMemberField = string.Empty;
         private System.ComponentModel.IContainer components = null;
 
         public SetQZZDTJForm()
@@ -223,16 +223,16 @@ namespace drateTra
         }
 
         /// <summary>
-        /// Appends one clause to the condition text, joined by fh only when text is already
-        /// present. With "a.name", like and "abc" the clause reads a.name like '%abc%'.
+        /// Appends one clause to the condition text, joined by the conjunction only when text is
+        /// already present. With "a.name", like and "abc" the clause reads a.name like '%abc%'.
         /// </summary>
-        private void Add(string fh)
+        private void Add(string conjunction)
         {
-            string v1 = this.cmbField1.Text;
-            string v2 = this.cmbField2.Text;
-            string v3 = this.cmbFH.Text.Trim();
+            string field = this.cmbField1.Text;
+            string value = this.cmbField2.Text;
+            string op = this.cmbFH.Text.Trim();
             // Nothing is added while no left-hand field is chosen.
-            if (string.IsNullOrEmpty(v1))
+            if (string.IsNullOrEmpty(field))
             {
                 return;
             }
@@ -240,22 +240,22 @@ namespace drateTra
             sb.Append(textBox1.Text.Trim());
             if (sb.Length > 0)
             {
-                sb.Append(" ").Append(fh).Append(" ");
+                sb.Append(" ").Append(conjunction).Append(" ");
             }
             // "like" always quotes and wraps the value in % wildcards, whatever the column type.
-            if (v3.Equals("like", StringComparison.CurrentCultureIgnoreCase))
+            if (op.Equals("like", StringComparison.CurrentCultureIgnoreCase))
             {
-                sb.AppendFormat("{0} {1} '%{2}%'", v1, v3, v2);
+                sb.AppendFormat("{0} {1} '%{2}%'", field, op, value);
             }
             else if ((cmbField1.SelectedItem as ListItem)?.Value == "String")
             {
-                sb.AppendFormat("{0} {1} '{2}'", v1, v3, v2);
+                sb.AppendFormat("{0} {1} '{2}'", field, op, value);
             }
             else
             {
                 // Non-string columns and typed-in field names insert the right-hand text unquoted,
                 // so tokens and numbers go in as written.
-                sb.AppendFormat("{0} {1} {2}", v1, v3, v2);
+                sb.AppendFormat("{0} {1} {2}", field, op, value);
             }
             textBox1.Text = sb.ToString();
         }

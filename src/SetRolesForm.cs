@@ -52,7 +52,7 @@ namespace drateTra
 
                 string findSQL = "select top 100 COM_GWB.GangWeiMing,COM_GWB.GangWei_ID from COM_YHGWDZB inner join COM_GWB on COM_YHGWDZB.GangWei_ID=COM_GWB.GangWei_ID  where RenYuan_ID = " + userIdNumber + " order by COM_GWB.GangWeiMing";
 
-                DataTable dt = Common.dbOperator.ExecuteTable(@findSQL);
+                DataTable dt = Common.dbOperator.ExecuteTable(findSQL);
 
                 // Each time a person is picked, the list of that person's roles is replaced, so
                 // checks made for the previous person are lost.
