@@ -25,7 +25,7 @@ namespace drateTra
             {
                 // The enum value doubles as an index into DataFormatNames, so enum order and that
                 // array's order must stay aligned; a value past the array's end throws here.
-                return DataFormatSetting.DataFormatNames[(int)Convert.ToInt16(_dataFormatType)];
+                return DataFormatSetting.DataFormatNames[(int)_dataFormatType];
             }
             set
             {
@@ -74,13 +74,13 @@ namespace drateTra
                         // 1234.123), depending on ThousandSeparator.
                         return ThousandSeparator ? String.Format("N{0}", _scale) : String.Format("f{0}", _scale);
                     case DataFormatTypes.Currency:
-                        return String.Format("C");
+                        return "C";
                     case DataFormatTypes.DateTime:
                         // An unset DateTime pattern falls back to the first entry of
                         // DateTimeFormats.
                         return String.IsNullOrEmpty(_formatString) ? DataFormatSetting.DateTimeFormats[0] : _formatString;
                     case DataFormatTypes.Percent:
-                        return String.Format("P2");
+                        return "P2";
                     case DataFormatTypes.Date:
                         return "yyyy-MM-dd";
                     case DataFormatTypes.Money:
@@ -408,7 +408,7 @@ namespace drateTra
                     // number, becomes 0.
                     if (ti >= 0 && ti <= 8)
                     {
-                        return (int)ti;
+                        return ti;
                     }
                 }
                 return 0;

@@ -449,12 +449,10 @@ namespace drateTra
         /// </summary>
         private void AddPrimaryKey()
         {
-            string text="";
             try
             {
                 foreach (KeyValuePair<string, string> kv in _tableDict)
                 {
-                    text = kv.Key;
                     // The first missing table or column throws and is swallowed, leaving that
                     // table and all later ones without a key.
                     _sysDataSet.Tables[kv.Key].PrimaryKey = new DataColumn[] { _sysDataSet.Tables[kv.Key].Columns[kv.Value] };
@@ -528,7 +526,7 @@ namespace drateTra
         /// </summary>
         public void LoadTable(string tableName,bool loadData)
         {
-            DataTable dt = new DataTable();
+            DataTable dt;
             if (loadData)
                 dt = Common.dbOperator.ExecuteTable("select * from " + tableName);
             else
@@ -547,8 +545,7 @@ namespace drateTra
 
         public void LoadView(string viewName, string sql)
         {
-            DataTable dt = new DataTable();
-            dt = Common.dbOperator.ExecuteTable(sql);
+            DataTable dt = Common.dbOperator.ExecuteTable(sql);
 
             dt.TableName = viewName;
 

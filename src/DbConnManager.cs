@@ -53,7 +53,7 @@ namespace drateTra
         public string GetConnectionString(string id)
         {
             // Parses through Int16, so ids outside -32768 to 32767 or non-numeric text throw.
-            return GetConnectionString((int)Convert.ToInt16(id));
+            return GetConnectionString(Convert.ToInt16(id));
         }
 
         public string GetConnectionString(int id)
@@ -75,7 +75,7 @@ namespace drateTra
             // past the Int16 range still throws.
             if (int.TryParse(id, out ti))
             {
-                return GetDesc((int)Convert.ToInt16(id));
+                return GetDesc(Convert.ToInt16(id));
             }
             else
                 return string.Empty;
@@ -95,7 +95,7 @@ namespace drateTra
 
         public string GetDbType(string id)
         {
-            return GetDbType((int)Convert.ToInt16(id));
+            return GetDbType(Convert.ToInt16(id));
         }
 
         public string GetDbType(int id)
@@ -112,7 +112,7 @@ namespace drateTra
 
         public string GetProviderType(string id)
         {
-            return GetProviderType((int)Convert.ToInt16(id));
+            return GetProviderType(Convert.ToInt16(id));
         }
 
         public string GetProviderType(int id)

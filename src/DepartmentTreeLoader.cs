@@ -30,7 +30,7 @@ namespace drateTra
    // Single quotes are doubled so the ID stays inside the SQL string literal; a null ID queries
    // for an empty parent.
    string strSQL = "select keshi_id,keshiMing,fukeshi_id from COM_KSB where fukeshi_id='" + (deptId ?? string.Empty).Replace("'", "''") + "' order by xuhao,KeShiMing";
-   DataTable dt = (DataTable)Common.dbOperator.ExecuteTable(strSQL);
+   DataTable dt = Common.dbOperator.ExecuteTable(strSQL);
    foreach(DataRow dr in dt.Rows)
    {
     MenuNode descriptor = new MenuNode(ObjectTypeEnum.Department);

@@ -116,8 +116,7 @@ namespace drateTra
   {
    get
    {
-    ListTableColumnHeader header = new ListTableColumnHeader(this);
-    return header;
+    return new ListTableColumnHeader(this);
    }
   }
   #endregion

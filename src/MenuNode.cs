@@ -635,9 +635,9 @@ namespace drateTra
                 row["CaiDanCiXu"] = this._order;
                 row["zdycx"] = (string.IsNullOrEmpty(this._url) ? DBNull.Value : (object)this._url);
                 row["xianShi"] = (this.Visible ? 1 : 0);
-                row["nodeType"] = (int)this._nodeType;
-                row["gid"] = (object)_guid;
-                row["sharers"] = (this.Sharers);
+                row["nodeType"] = this._nodeType;
+                row["gid"] = _guid;
+                row["sharers"] = this.Sharers;
                 row["LastUpdated"] = DateTime.Now;
                 row["cxtj"] = (string.IsNullOrEmpty(this._defaultCondition) ? DBNull.Value : (object)_defaultCondition);
                 row["cxid"] = (string.IsNullOrEmpty(this._proId) ? DBNull.Value : (object)this._proId);

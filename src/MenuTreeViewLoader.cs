@@ -227,8 +227,7 @@ namespace drateTra
                     menuId = "0";
                 }
             }
-            DataTable table = new DataTable();
-            table = DbOperator.ExecuteProcedureTable("p_getParentMenu", new object[] { menuId });
+            DataTable table = DbOperator.ExecuteProcedureTable("p_getParentMenu", new object[] { menuId });
             // The walk goes from the highest lev to the lowest, starting at tn. Each step loads
             // children so the next ancestor can be found. An ancestor missing at the current level
             // is skipped, and the walk stays where it is.
@@ -265,8 +264,7 @@ namespace drateTra
             TreeNode found = FindExistingNode(rootNode, menuId);
             if (found == null)
             {
-                DataTable table = new DataTable();
-                table = DbOperator.ExecuteProcedureTable("p_getParentMenu", new object[] { menuId });
+                DataTable table = DbOperator.ExecuteProcedureTable("p_getParentMenu", new object[] { menuId });
                 DataRow[] rows = table.Select("", "lev desc");
                 TreeNode tree = rootNode;
                 LoadSubNode(tree);

@@ -138,7 +138,7 @@ namespace drateTra
    if(int.TryParse(Convert.ToString(value), out id))
    {
     // Casting to int[] requires SysRoles to have int as its underlying type.
-    int[] arItems = ((int[])Enum.GetValues(typeof(SysRoles)));
+    int[] arItems = (int[])Enum.GetValues(typeof(SysRoles));
     for(int i=0;i<arItems.Length;i++)
     {
      if(arItems[i]==id)

@@ -178,7 +178,6 @@ namespace drateTra
 
                 System.Data.DataTable t = Common.dbOperator.ExecuteTable("select cxid from com_xtcdb where id in(" + tmpMIndex.TrimEnd(new char[] { ',' }) + ")");
 
-                ids = new StringBuilder();
                 // ProID holds one id per returned row, in database row order, so its order and
                 // count can differ from MenuID.
                 foreach (System.Data.DataRow r in t.Rows)

@@ -160,10 +160,7 @@ namespace drateTra
                 // simple combo can raise SelectedIndexChanged, which then loads the fields.
                 if (parts.Length == 2)
                 {
-                    string tabOrView = parts[0];
-                    string fieldName = parts[1];
-
-                    cmbTables.Text = tabOrView;
+                    cmbTables.Text = parts[0];
                 }
             }
             catch

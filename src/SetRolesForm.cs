@@ -167,7 +167,7 @@ namespace drateTra
                 lvItem.Text = r["gangweiming"].ToString();
                 // The id is kept in Tag, and btnOk_Click reads it back from there.
                 lvItem.Tag = r["gangwei_id"].ToString();
-                lvItem.Checked = Convert.ToInt16(r["flag"]) == 1 ? true : false;
+                lvItem.Checked = Convert.ToInt16(r["flag"]) == 1;
                 rolesView.Items.Add(lvItem);
             }
         }

@@ -143,7 +143,6 @@ namespace drateTra
             Common.dbOperator.Append(GNGWB, "COM_ASPSJGL_GNGWB");
 
             //保存更细的角色
-            XTCDB_JS = new DataTable();
             XTCDB_JS = Common.dataManager.MenuRole.Clone();
             String[] ary;
             for (int i = 0; i < _menuRights.RightsGroups.Count; i++)
@@ -188,8 +187,7 @@ namespace drateTra
 
         public DataTable MenuFilterToTable()
         {
-            DataTable dt = new DataTable();
-            dt = Common.dataManager.XTCDB_JSTJ.Clone();
+            DataTable dt = Common.dataManager.XTCDB_JSTJ.Clone();
             dt.TableName = "COM_XTCDB_JSTJ";
             // Each row takes its own ID from Common.GetID, so no two saves share an ID.
             int id = Common.GetID();
@@ -225,8 +223,7 @@ namespace drateTra
 
         public void SaveMenuFilter()
         {
-            DataTable dt = new DataTable();
-            dt = MenuFilterToTable();
+            DataTable dt = MenuFilterToTable();
             Common.dbOperator.ExecuteNonQuery("delete from com_xtcdb_jstj where caidan_id=" + _id);
             Common.dbOperator.Append(dt);
         }
@@ -242,8 +239,7 @@ namespace drateTra
 
             //读出这个菜单可用的角色
             String sql = "select a.CDID,a.GNID,b.GWID,gwb.GangWeiMing  from COM_ASPSJGL_CXGNB a inner join COM_ASPSJGL_GNGWB b on a.ID=b.CXGNID inner join COM_GWB gwb on b.GWID=gwb.GangWei_ID where a.cdid=" + _id;
-            DataTable dt = new DataTable();
-            dt = Common.dbOperator.ExecuteTable(sql);
+            DataTable dt = Common.dbOperator.ExecuteTable(sql);
             foreach (RightsGroup gn in _menuRights.RightsGroups)
             {
                 // A group only picks up roles whose link row has its GNID; roles whose row is
@@ -260,7 +256,6 @@ namespace drateTra
             }
 
             //读出菜单过滤设置
-            dt = new DataTable();
             dt = Common.dbOperator.ExecuteTable("select * from com_xtcdb_jstj where caidan_id=" + _id + " order by cx");
             LoadMenuFilter(dt);
             // After sorting, ordinals are reset to even numbers 0, 2, 4..., which leaves a free
