@@ -759,8 +759,8 @@ namespace drateTra
             if (type < 0)
             {
                 if (Convert.IsDBNull(row["cxid"]))
-                    type = 1; //Folder
-                else type = 3; //Program
+                    type = (int)ObjectTypeEnum.Folder;
+                else type = (int)ObjectTypeEnum.Program;
             }
             MenuNode node = new MenuNode((ObjectTypeEnum)type);
             node.Text = Convert.ToString(row["caidanxiangming"]);

@@ -54,7 +54,7 @@ namespace drateTra
   /// <summary>
   /// 字段类型:1-string;2-number;3-datetime
   /// </summary>
-  protected int _dbFieldType = 1;
+  protected int _dbFieldType = (int)DbFieldType.String;
   /// <summary>
   /// 统计方式
   /// </summary>
