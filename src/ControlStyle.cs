@@ -229,11 +229,11 @@ namespace drateTra
         {
             // Trailing p, x and t characters are stripped, so "2px" and "2pt" both parse as 2;
             // anything unparsable gives the default.
-            string _s = s.TrimEnd(new char[] { 'p', 'x', 't' });
-            int _value;
-            if (int.TryParse(_s, out _value))
+            string digits = s.TrimEnd(new char[] { 'p', 'x', 't' });
+            int number;
+            if (int.TryParse(digits, out number))
             {
-                return _value;
+                return number;
             }
             else
             {

@@ -621,22 +621,22 @@ namespace drateTra
   {
    get
    {
-    IList<IPageControl> _brotherControls = new List<IPageControl>(); 
+    IList<IPageControl> brotherControls = new List<IPageControl>(); 
     if (m_belongto == 0)
     {
      foreach (PageControl c in Program.ListControls)
      {
-      _brotherControls.Add(c);
+      brotherControls.Add(c);
      } 
     }
     else
     {
      foreach (PageControl c in Program.EditControls)
      {
-      _brotherControls.Add(c);
+      brotherControls.Add(c);
      }
     }
-    return _brotherControls;
+    return brotherControls;
    }
   }
   #region CopyTo
